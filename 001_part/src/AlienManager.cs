@@ -32,7 +32,7 @@ public class AlienManager : MonoBehaviour
         }
     }
 
-    private void OnDespawed()
+    private void OnDespawned()
     {
         for (int i = 0; i < transform.childCount; i++)
         {

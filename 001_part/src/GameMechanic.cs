@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using PjSprite;
 
 public class GameMechanic : MonoBehaviour {
 	
@@ -427,7 +426,7 @@ public class GameMechanic : MonoBehaviour {
 				
 				
 				for(int i = 1; i <= EnemyDifference; i++) {
-					int rand = Random.Range(1, go_Enemies.Count());
+					int rand = Random.Range(0, go_Enemies.Count());
 					
 					Transform en  = PoolManager.Pools["GameController"].Spawn(go_Enemies[rand].transform);
 					_cubeRadar.AddRadarBlip(en.gameObject, Color.red, 0.5f);

@@ -49,6 +49,7 @@ public class UIBuild : MonoBehaviour {
 	private UITextInstance _hiscores;
 	private UITextInstance _textMain;
 	private UITextInstance _FPSDisplay;
+	private UITextInstance _messageText;
 	
 	private UIVerticalLayout _StartMenuPAnel;
 	private UIVerticalLayout _StartMenuPanelNS;
@@ -454,6 +455,10 @@ public class UIBuild : MonoBehaviour {
 		_lives = text.addTextInstance("X", _livetxtx, _livetxty, 0.85f);
         _metal = text.addTextInstance("X", _metaltxtx, _metaltxty, 0.85f);
         _bombs = text.addTextInstance("X", _bombtxtx, _bombtxty, 0.85f);
+		int _coordtxtx = (int)UIRelative.xPixelsFrom(UIxAnchor.Right, 100);
+		_textX = text.addTextInstance("X", _coordtxtx, (int)UIRelative.yPixelsFrom(UIyAnchor.Top, 50), 0.75f);
+		_textY = text.addTextInstance("Y", _coordtxtx, (int)UIRelative.yPixelsFrom(UIyAnchor.Top, 65), 0.75f);
+		_textZ = text.addTextInstance("Z", _coordtxtx, (int)UIRelative.yPixelsFrom(UIyAnchor.Top, 80), 0.75f);
 
 		
 		int formTop = 0;
@@ -810,6 +815,9 @@ public class UIBuild : MonoBehaviour {
 		_metal.clear();
         _bombs.clear();
 		_hiscores.clear();
+		_textX.clear();
+		_textY.clear();
+		_textZ.clear();
 		AudioListener.pause = false;
 		
 		GameObject _cPivot = GameObject.Find("CameraPivot");
@@ -845,6 +853,9 @@ public class UIBuild : MonoBehaviour {
 		_metal.clear();
         _bombs.clear();
 		_hiscores.clear();
+		_textX.clear();
+		_textY.clear();
+		_textZ.clear();
 		
 		GameObject _cPivot = GameObject.Find("CameraPivot");
 		_cPivot.transform.ResetLocal();
@@ -961,6 +972,8 @@ public class UIBuild : MonoBehaviour {
 		_Projectiles.ClearParticles();
 		_alienProjectiles.ClearParticles();
 		_gameMechanic.StopAllCoroutines();
+		_moveController.ClearEnemy();
+		_gameMechanic.go_EnemyInPlay.Clear();
 		_radarTextureObject.active = false;
 		_cubeRadar.CleanUp();
 		_cubeRadar.enabled = false;
@@ -1005,6 +1018,15 @@ public class UIBuild : MonoBehaviour {
     }
   
 	private void UpdateDisplay() {
+		if (_messageText != null) {
+			_messageText.clear();
+			_messageText = null;
+		}
+		if (messages.Count > 0 && textSmall != null) {
+			int atxtx = (int)UIRelative.xPixelsFrom(UIxAnchor.Left, 10);
+			int atxty = (int)UIRelative.yPixelsFrom(UIyAnchor.Top, 60);
+			_messageText = textSmall.addTextInstance(string.Join("\n", (string[])messages.ToArray(typeof(string))), atxtx, atxty, 0.85f);
+		}
     }
 	
     public IEnumerator ShowAds() {

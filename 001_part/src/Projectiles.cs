@@ -195,14 +195,14 @@ public class Projectiles : MonoBehaviour
 								if(intersects)
 								{                                  
 										// With a collider, the hit counts only if one of two
-										// raycasts of the segment's length against that collider
-										// succeeds, and the point comes from that raycast. Without
+										// raycasts along the segment, from each end toward the
+										// other, against that collider succeeds, and the point comes from that raycast. Without
 										// a collider the intersection alone counts, and point
 										// keeps what LineSphereIntersects wrote.
 										if(c.HasCollider)
 										{
 												Vector3 fromCurrent = prev - curr;
-												Ray r = new Ray(prev, fromCurrent.normalized);
+												Ray r = new Ray(prev, -fromCurrent.normalized);
 												float magnitude = fromCurrent.magnitude;
 												RaycastHit rayHit;
 												if(c.GameObject.collider.Raycast(r, out rayHit, magnitude))
@@ -212,7 +212,7 @@ public class Projectiles : MonoBehaviour
 												}
 												else
 												{
-														r = new Ray(curr, -fromCurrent.normalized);
+														r = new Ray(curr, fromCurrent.normalized);
 														if(c.GameObject.collider.Raycast(r, out rayHit, magnitude))
 														{
 																point = rayHit.point;

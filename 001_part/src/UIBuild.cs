@@ -497,6 +497,7 @@ public class UIBuild : MonoBehaviour {
 		StartCoroutine(_gameMechanic.CreateShip());
 		
 		GameObject.Find("Camera").GetComponent<FollowTransformC>().AttachSpaceShip(_gameMechanic.myShip.transform);
+		GameObject.Find("CameraPivot").GetComponent<FollowShip>().AttachSpaceShip(_gameMechanic.myShip.transform);
 		
 		_gameMechanic.myScore = 0.0f;
 		_gameMechanic.myLives = 3;
@@ -1022,7 +1023,7 @@ public class UIBuild : MonoBehaviour {
 			_messageText.clear();
 			_messageText = null;
 		}
-		if (messages.Count > 0 && textSmall != null) {
+		if (messages.Count > 0) {
 			int atxtx = (int)UIRelative.xPixelsFrom(UIxAnchor.Left, 10);
 			int atxty = (int)UIRelative.yPixelsFrom(UIyAnchor.Top, 60);
 			_messageText = textSmall.addTextInstance(string.Join("\n", (string[])messages.ToArray(typeof(string))), atxtx, atxty, 0.85f);

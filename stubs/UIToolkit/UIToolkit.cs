@@ -38,9 +38,10 @@ public class UIToolkit : MonoBehaviour {
         element.manager = null;
     }
 
-    public UISprite addSprite(string filename, int xPos, int yPos, int depth, bool hidden) {
+    // The last flag only asks for the sprite to be made at once; it does not hide it (UIBuild hides
+    // the game-over sprite by hand after adding it so, and shows the main menu sprite as added).
+    public UISprite addSprite(string filename, int xPos, int yPos, int depth, bool instantiateImmediately) {
         UISprite sprite = new UISprite(filename, xPos, yPos, depth);
-        sprite.hidden = hidden;
         add(sprite);
         return sprite;
     }

@@ -234,7 +234,7 @@ namespace UnityEngine
             t = 0;
             Vector3 oc = origin - centre;
             float c = oc.sqrMagnitude - r * r;
-            if (c <= 0) return false;
+            if (c < 0) return false;
             float b = Vector3.Dot(oc, dir);
             float disc = b * b - c;
             if (b > 0 || disc < 0) return false;

@@ -32,6 +32,7 @@ public static class Commands
             case "tilt": Input.acceleration = new Vector3(number(1), number(2), number(3)); break;
             case "wait": Engine.Run(number(1)); break;
             case "screen":
+                if (UI.firstToolkit == null) break;
                 foreach (UIObject e in UI.firstToolkit.elements.Where(e => e.visible))
                     Engine.Output.WriteLine(e.kind + " " + e.label + " at " + (int)e.x + "," + (int)e.y);
                 break;

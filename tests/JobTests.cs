@@ -106,7 +106,7 @@ public class JobTests : GameTest
         Assert.Equal(Tagged("la").Length + Tagged("eo").Length, Find<CubeRadar>("RadarSystem")._RadarBlips.Count);
         Assert.Equal(Ship.transform, Find<FollowTransformC>("Camera").target);
         Do("wait 1");
-        Assert.True(Vector3.Distance(Camera.main.transform.position, Ship.transform.position) < 5f);
+        Assert.True((Camera.main.transform.position - Ship.transform.position).magnitude < 5f);
 
         Menu();
         UIBuild.GameStarted("oldSkool");
@@ -123,13 +123,13 @@ public class JobTests : GameTest
         Do("tilt 0.5 0 0", "wait 0.5", "tilt 0 0 0");
         Assert.True(ship.forward.x > 0.3f);
         Do("hold thrust.png 1");
-        Assert.InRange(Vector3.Distance(start, ship.position), 13f, 17f);
+        Assert.InRange((start - ship.position).magnitude, 13f, 17f);
         Vector3 stopped = ship.position;
         Do("wait 0.5");
         Assert.Equal(stopped, ship.position);
         Do("wait 1");
-        Assert.True(Vector3.Distance(Find<FollowShip>("CameraPivot").transform.position, ship.position) < 3f);
-        Assert.True(Vector3.Distance(Camera.main.transform.position, ship.position) < 4f);
+        Assert.True((Find<FollowShip>("CameraPivot").transform.position - ship.position).magnitude < 3f);
+        Assert.True((Camera.main.transform.position - ship.position).magnitude < 4f);
     }
 
     [Fact]
@@ -388,7 +388,7 @@ public class JobTests : GameTest
         Assert.Equal(Color.white, rock.BlipColor);
         Assert.Equal(Color.red, enemy.BlipColor);
         Vector3 offset = Ship.transform.InverseTransformDirection(rock.Target.transform.position - Ship.transform.position);
-        Assert.True(Vector3.Distance(radar.transform.position + offset * (radar.radarSize / radar.radarRange), rock.BlipHeight.transform.position) < 0.05f);
+        Assert.True((radar.transform.position + offset * (radar.radarSize / radar.radarRange) - rock.BlipHeight.transform.position).magnitude < 0.05f);
 
         GameObject target = StillAsteroid(20f);
         Do("tap fireButton.png", "wait 0.5");
@@ -423,7 +423,7 @@ public class JobTests : GameTest
 
         Transform boom = PoolManager.Pools["GameController"].Spawn(Mechanic.Explosion, Vector3.zero, Quaternion.identity).transform;
         Do("wait 0.1");
-        Assert.True(Vector3.Distance(Camera.main.transform.forward, boom.forward) < 0.01f);
+        Assert.True((Camera.main.transform.forward - boom.forward).magnitude < 0.01f);
 
         Transform laser = Spawn(Tagged("eo")[0].GetComponent<BasicEnemy>().laserEnemy.gameObject, Vector3.zero);
         Assert.Equal("laser", laser.renderer.material.mainTexture.name);

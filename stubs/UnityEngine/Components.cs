@@ -172,12 +172,8 @@ namespace UnityEngine
     {
         public RigidbodyConstraints constraints;
         public bool freezeRotation;
-        public Vector3 angularVelocity;
 
-        public void AddTorque(Vector3 torque)
-        {
-            if (!freezeRotation && constraints != RigidbodyConstraints.FreezeRotation) angularVelocity += torque;
-        }
+        public void AddTorque(Vector3 torque) { }
     }
 
     public class Collider : Component

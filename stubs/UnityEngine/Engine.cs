@@ -70,15 +70,11 @@ namespace UnityEngine
             for (int i = 0; i < frames && !quit; i++) Step();
         }
 
+        // Start comes before the frame's time moves on, so a scene's first frame starts at its time.
         public static void Step()
         {
+            StartNew();
             Time.Advance();
-            foreach (MonoBehaviour mb in Behaviours())
-                if (!mb.started && mb.gameObject.live && mb.enabled)
-                {
-                    mb.started = true;
-                    Run(mb, "Start");
-                }
             if (Time.timeScale > 0)
             {
                 Each("FixedUpdate");
@@ -98,7 +94,18 @@ namespace UnityEngine
                 string level = pendingLevel;
                 pendingLevel = null;
                 LoadScene(level);
+                StartNew();
             }
+        }
+
+        static void StartNew()
+        {
+            foreach (MonoBehaviour mb in Behaviours())
+                if (!mb.started && mb.gameObject.live && mb.enabled)
+                {
+                    mb.started = true;
+                    Run(mb, "Start");
+                }
         }
 
         static IEnumerable<MonoBehaviour> Behaviours()
@@ -351,7 +358,6 @@ namespace UnityEngine
         public static Vector3 acceleration;
         public static DeviceOrientation deviceOrientation;
         public static Touch[] touches = new Touch[0];
-        public static int touchCount { get { return touches.Length; } }
 
         public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0f; }
         public static void SetAxis(string axisName, float value) { axes[axisName] = value; }

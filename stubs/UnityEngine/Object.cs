@@ -53,7 +53,6 @@ namespace UnityEngine
         public Transform transform { get; private set; }
 
         public GameObject(string name) : this(name, true) { }
-        public GameObject() : this("New Game Object") { }
         internal GameObject(string name, bool inScene)
         {
             this.name = name;
@@ -247,7 +246,6 @@ namespace UnityEngine
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
         internal float lossyScale
         {
@@ -282,7 +280,6 @@ namespace UnityEngine
             rotation = Quaternion.LookRotation(worldPosition - position, worldUp);
         }
         public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
-        public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
 
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }

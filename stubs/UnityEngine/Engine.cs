@@ -236,7 +236,7 @@ namespace UnityEngine
             map[source] = copy;
             map[source.transform] = copy.transform;
             Transform t = copy.transform;
-            if (parent != null) { parent.children.Add(t); typeof(Transform).GetField("_parent", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(t, parent); }
+            t.parent = parent;
             t.localPosition = source.transform.localPosition;
             t.localRotation = source.transform.localRotation;
             t.localScale = source.transform.localScale;

@@ -35,10 +35,8 @@ namespace UnityEngine
         // Clears everything a run leaves behind, for the next test.
         public static void Reset()
         {
-            foreach (GameObject go in objects.ToArray()) DestroyNow(go);
-            objects.Clear();
+            ClearScene();
             destroyQueue.Clear();
-            Coroutine.running.Clear();
             pendingLevel = null;
             quit = false;
             Time.Reset();
@@ -51,14 +49,25 @@ namespace UnityEngine
 
         public static void LoadScene(string name)
         {
-            foreach (GameObject go in objects.ToArray()) DestroyNow(go);
-            objects.Clear();
-            Coroutine.running.Clear();
+            ClearScene();
             loading = true;
             try { scenes[name](); }
             finally { loading = false; }
-            foreach (GameObject go in objects.ToArray())
-                if (go.active)
+            Wake(objects.ToList());
+        }
+
+        static void ClearScene()
+        {
+            foreach (GameObject go in objects.ToArray()) DestroyNow(go);
+            objects.Clear();
+            Coroutine.running.Clear();
+        }
+
+        // Wakes every component of the active objects, once their fields are all in place.
+        static void Wake(List<GameObject> gameObjects)
+        {
+            foreach (GameObject go in gameObjects)
+                if (go.live)
                     foreach (Component c in go.components.ToArray()) Wake(c);
         }
 
@@ -215,9 +224,7 @@ namespace UnityEngine
             foreach ((Component from, Component to) in pairs) CopyFields(from, to, map);
             if (position.HasValue) copy.transform.position = position.Value;
             if (rotation.HasValue) copy.transform.rotation = rotation.Value;
-            foreach (GameObject go in Tree(copy).ToList())
-                if (go.live)
-                    foreach (Component c in go.components.ToArray()) Wake(c);
+            Wake(Tree(copy).ToList());
             return map[original];
         }
 

@@ -341,11 +341,6 @@ namespace UnityEngine
         {
             foreach (Coroutine c in running) if (c.owner == (object)owner) c.done = true;
         }
-
-        internal static void StopAll(GameObject go)
-        {
-            foreach (Coroutine c in running) if (c.owner.gameObject == (object)go) c.done = true;
-        }
     }
 
     public class YieldInstruction { }

@@ -139,7 +139,7 @@ public static class Scenes
         laserScript.normalTexture = new Texture { name = "laser" };
         laserScript.retroTexture = new Texture { name = "retroLaser" };
 
-        GameObject enemy = Prefab(Make("Enemy", Vector3.zero, 3f, false, "eo"));
+        GameObject enemy = Make("Enemy", Vector3.zero, 3f, false, "eo");
         BasicEnemy alien = enemy.AddComponent<BasicEnemy>();
         alien.laserEnemy = laser.transform;
         alien.laserEnemyFire = Clip("alienFire");

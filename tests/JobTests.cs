@@ -176,6 +176,10 @@ public class JobTests : GameTest
         ShootShip();
         Do("wait 0.5");
         Assert.Equal(3, Mechanic.myLives);
+
+        int rocks = Tagged("la").Length;
+        Mechanic.StartCoroutine(Mechanic.CreateLevel(16));
+        Assert.InRange(Tagged("la").Length - rocks, 9, 14);
     }
 
     [Fact]
@@ -204,7 +208,7 @@ public class JobTests : GameTest
         Assert.True(Mechanic.myScore >= 250f);
         Assert.Contains("text " + Mechanic.myScore.ToString("0000000"), Screen());
         Do("wait 1");
-        Assert.NotEmpty(Tagged("sa"));
+        Assert.InRange(Tagged("sa").Length, 3, 4);
     }
 
     [Fact]
@@ -319,9 +323,9 @@ public class JobTests : GameTest
         Assert.Contains("calibrate.png", screen);
         Assert.Contains("slider sensitivity.png", screen);
         Assert.DoesNotContain("fireButton.png", screen);
-        Do("slide sensitivity.png 1");
-        Assert.Equal(1f, PlayerPrefs.GetFloat("sensitivity"));
-        Assert.Equal(6f, UIBuild.multiplier);
+        Do("slide sensitivity.png 0.25");
+        Assert.Equal(-0.5f, PlayerPrefs.GetFloat("sensitivity"));
+        Assert.Equal(1.5f, UIBuild.multiplier);
         Do("tap pauseDown.png");
         Assert.Equal(1f, Time.timeScale);
         Assert.Contains("fireButton.png", Screen());
@@ -341,6 +345,9 @@ public class JobTests : GameTest
         UIBuild.onPauseButton(false);
         Assert.Equal(1f, Time.timeScale);
         Assert.DoesNotContain("quit.png", Screen());
+
+        Menu();
+        Assert.Equal(1.5f, UIBuild.multiplier);
     }
 
     [Fact]
@@ -404,8 +411,10 @@ public class JobTests : GameTest
         NewGame();
         Transform rock = Mechanic._asteroidsInPlay[0];
         rock.position = new Vector3(300f, 0f, 0f);
-        Do("wait 2");
-        Assert.True(rock.position.magnitude < 290f);
+        Do("wait 1.1");
+        float away = rock.position.magnitude;
+        Do("wait 1");
+        Assert.InRange(away - rock.position.magnitude, 0.09f, 1.5f);
 
         Transform small = Spawn(Mechanic.smlAsteroid, new Vector3(260f, 0f, 0f));
         Do("wait 0.6");

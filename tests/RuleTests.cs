@@ -16,6 +16,20 @@ public class ProjectileRules : GameTest
         Do("wait 0.2");
         Assert.False(small.active);
         Assert.Equal(400f, Mechanic.myScore);
+
+        // Checked every frame, the target jumps 10 units between two checks while the bullet
+        // crosses the middle of its path.
+        Projectiles bullets = Find<Projectiles>("GameController");
+        bullets.CollisionCheckInterval = -1;
+        Vector3 at = new Vector3(0, 400, 0);
+        small = Spawn(Mechanic.smlAsteroid, at).gameObject;
+        small.GetComponent<SmlAsteroid>().enabled = false;
+        bullets.Create(at + new Vector3(5, 0, -95), new Vector3(0, 0, 600), 2, 3);
+        Do("wait 0.15");
+        small.transform.position = at + new Vector3(10, 0, 0);
+        Engine.Step();
+        Assert.False(small.active);
+        Assert.Equal(800f, Mechanic.myScore);
     }
 
     [Fact]
@@ -197,7 +211,7 @@ public class DataRules : GameTest
         Menu();
         Translations translations = Find<Translations>("GameController");
         Assert.Equal("", translations.Translate("Klingon", "LEVEL"));
-        Assert.True(string.IsNullOrEmpty(translations.Translate("English", "NO SUCH KEY")));
+        Assert.Equal("", translations.Translate("English", "NO SUCH KEY"));
         Assert.Empty(translations.loadLanguages("missing"));
         Assert.Contains("Could not find Language Details json config file in Resources folder: missing", Printed());
     }

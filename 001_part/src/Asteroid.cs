@@ -89,7 +89,7 @@ public class Asteroid : MonoBehaviour
             _heading = Vector3.Lerp(_oldHeading, _newHeading, _redirectTime);
         }
        
-        transform.position += (_heading*_mySpeed*Time.deltaTime).normalized;
+        transform.position += _heading.normalized*_mySpeed*Time.deltaTime;
         transform.rotation *= Quaternion.Euler(_rot*Time.deltaTime/2);
     }
 

@@ -76,7 +76,9 @@ public class BombScript : MonoBehaviour
             switch (myObject.gameObject.tag)
             {
                 case "la":
-                    StartCoroutine("BuildFragments", myObject.transform.position);
+                    // The spawning coroutines run on GameMechanic, so the bomb's own despawn does
+                    // not stop them partway.
+                    _gameMechanic.StartCoroutine(BuildFragments(myObject.transform.position));
                     // Unregistering before Despawn stops the radar and the collidable list from
                     // keeping a reference to a pooled object.
                     _cubeRadar.RemoveRadarBlip(myObject.gameObject);
@@ -92,13 +94,13 @@ public class BombScript : MonoBehaviour
                     _gameMechanic.myScore += _gameMechanic._smlAsteroidScore * _gameMechanic.myMultipler;
                     break;
                 case "eo":
-                   StartCoroutine("CollectableFrags", myObject.transform.position);
+                   _gameMechanic.StartCoroutine(CollectableFrags(myObject.transform.position));
                     // rnd runs from 2 to 63; its multiples of 4 are 4 through 60, so 15 of the 62
                     // values, about one in four, add power-ups.
                     int rnd = Random.Range(2,64);
                 if(rnd % 4 ==0)
                 {
-                    StartCoroutine("PowerUps", myObject.transform.position);
+                    _gameMechanic.StartCoroutine(PowerUps(myObject.transform.position));
                 }
                     _projectiles.RemoveCollidable(myObject.gameObject);
                     _cubeRadar.RemoveRadarBlip(myObject.gameObject);

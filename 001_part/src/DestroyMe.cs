@@ -37,8 +37,7 @@ public class DestroyMe : MonoBehaviour
     {
     if (collision.gameObject.CompareTag("Projectile"))
         {
-            // This path uses Destroy, not the pool, and does not touch the radar blip.
-            Destroy(gameObject);
+            DelayedDetonate();
         }
     }
 }

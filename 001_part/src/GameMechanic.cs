@@ -400,7 +400,7 @@ public class GameMechanic : MonoBehaviour {
 			myNumbers[0] = Random.Range(9, 15);
 			myNumbers[1] = Random.Range(5, 8);
 			
-		}else if (lvl < 16) {
+		}else {
 			myNumbers[0] = Random.Range(9, 15);
 			myNumbers[1] = Random.Range(5, 10);
 			

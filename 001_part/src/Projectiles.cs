@@ -398,7 +398,7 @@ public class Projectiles : MonoBehaviour
 			float tc = Mathf.Abs(t) < float.Epsilon ? 0.0f : t/denomT;
 			if((g + (sc * d) - (tc*e)).magnitude < capsuleRadius)
 			{
-					capsuleStartEndRatio = tc / e.magnitude;
+					capsuleStartEndRatio = tc;
 					return true;
 			}
 			capsuleStartEndRatio = 0.0f;

@@ -28,8 +28,11 @@ public class Language
 
     public string GetTranslation(string key)
     {
-        string value = string.Empty;
-        _translations.TryGetValue(key, out value);
+        string value;
+        if (!_translations.TryGetValue(key, out value))
+        {
+            value = string.Empty;
+        }
 
         return value;
     }

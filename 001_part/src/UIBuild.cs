@@ -585,7 +585,7 @@ public class UIBuild : MonoBehaviour {
 	
 	public void SetSensitivityAdjust(float val) {
 		_sensitivityAdjust = (val * 2) - 1f;
-		PlayerPrefs.SetFloat("sensitivity", val);
+		PlayerPrefs.SetFloat("sensitivity", _sensitivityAdjust);
 		multiplier = 3.0f + (3.0f * _sensitivityAdjust);
 	}
 

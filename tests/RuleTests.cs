@@ -9,17 +9,17 @@ public class ProjectileRules : GameTest
     public void ABulletThatCrossesATargetBetweenTwoChecksHitsIt()
     {
         NewGame();
+        Projectiles bullets = Find<Projectiles>("GameController");
         GameObject small = Spawn(Mechanic.smlAsteroid, Vector3.zero).gameObject;
         small.GetComponent<SmlAsteroid>().enabled = false;
         small.transform.position = Ship.transform.position + Ship.transform.forward * 9f;
-        Find<Projectiles>("GameController").Create(Ship.transform.position, Ship.transform.forward * 300f, 2, 3);
+        bullets.Create(Ship.transform.position, Ship.transform.forward * 300f, 2, 3);
         Do("wait 0.2");
         Assert.False(small.active);
         Assert.Equal(400f, Mechanic.myScore);
 
         // Checked every frame, the target jumps 10 units between two checks while the bullet
         // crosses the middle of its path.
-        Projectiles bullets = Find<Projectiles>("GameController");
         bullets.CollisionCheckInterval = -1;
         Vector3 at = new Vector3(0, 400, 0);
         small = Spawn(Mechanic.smlAsteroid, at).gameObject;

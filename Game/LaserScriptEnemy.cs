@@ -15,9 +15,9 @@ public class LaserScriptEnemy: MonoBehaviour
 	{
 		
 		
-		GameObject _gScript = GameObject.Find("GameController");
+		GameObject gameController = GameObject.Find("GameController");
 		
-		_gameMechanic = _gScript.GetComponent<GameMechanic>();
+		_gameMechanic = gameController.GetComponent<GameMechanic>();
 		
 		
 	}

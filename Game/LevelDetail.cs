@@ -28,8 +28,8 @@ public class LevelDetail: MonoBehaviour
 
 		string jsonString = asset.text;
 		var dict = MiniJSON.JsonDecode(jsonString) as Hashtable;
-		var detailsArray = dict["level"] as Hashtable;
-		foreach (DictionaryEntry entry in detailsArray)
+		var levelTables = dict["level"] as Hashtable;
+		foreach (DictionaryEntry entry in levelTables)
 		{
 			Level newlevel = new Level();
 			newlevel.powerup = ((Hashtable)entry.Value)["powerup"].ToString();

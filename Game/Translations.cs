@@ -77,10 +77,10 @@ public class Translations : MonoBehaviour
         Hashtable jsonAsTable = MiniJSON.JsonDecode(jsonData) as Hashtable;
 
         // Get the language list from this, access to the language meta_data.
-        Hashtable caseInspectorTables = jsonAsTable["languages"] as Hashtable;
+        Hashtable languageTables = jsonAsTable["languages"] as Hashtable;
 
         // Loop through all references to the "language" entry.
-        foreach (System.Collections.DictionaryEntry entry in caseInspectorTables)
+        foreach (System.Collections.DictionaryEntry entry in languageTables)
         {
             // Create a new language instance in a dict with the corresponding tag.
 
@@ -104,13 +104,13 @@ public class Translations : MonoBehaviour
     public string Translate(string language, string key)
     {
         string value = string.Empty;
-        Language pressedLanguage;
+        Language foundLanguage;
 
         // The language tag is checked first; for example, Translate("fr", "title") with no "fr"
         // entry returns string.Empty without looking up the key.
-        if (_languages.TryGetValue(language, out pressedLanguage))
+        if (_languages.TryGetValue(language, out foundLanguage))
         {
-            value = pressedLanguage.GetTranslation(key);
+            value = foundLanguage.GetTranslation(key);
         }
 
         return value;

@@ -51,10 +51,10 @@ public class UIBuild : MonoBehaviour {
 	private UITextInstance _FPSDisplay;
 	private UITextInstance _messageText;
 	
-	private UIVerticalLayout _StartMenuPAnel;
+	private UIVerticalLayout _StartMenuPanel;
 	private UIVerticalLayout _StartMenuPanelNS;
 	private UIVerticalLayout _OptionsPanel;
-	private UIVerticalLayout _SocialPAnel;
+	private UIVerticalLayout _SocialPanel;
 	private UIVerticalLayout _SocialPanelNB;
 	private UIVerticalLayout pauseBox;
 	private UIVerticalLayout vBox;
@@ -152,10 +152,10 @@ public class UIBuild : MonoBehaviour {
 		}
 		
 		Camera.main.GetComponent<AudioSource>().volume = _volume;
-		_StartMenuPAnel = new UIVerticalLayout(30);
+		_StartMenuPanel = new UIVerticalLayout(30);
 		_StartMenuPanelNS = new UIVerticalLayout(30);
 		_OptionsPanel = new UIVerticalLayout(30);
-		_SocialPAnel = new UIVerticalLayout(30);
+		_SocialPanel = new UIVerticalLayout(30);
 		_SocialPanelNB = new UIVerticalLayout(30);
 		pauseBox = new UIVerticalLayout(30);
 		
@@ -172,7 +172,7 @@ public class UIBuild : MonoBehaviour {
 		_OptionsPanel.hidden = true;
 		StartMenu();
         _SocialPanelNB.hidden = false;
-		_SocialPAnel.hidden = true;
+		_SocialPanel.hidden = true;
         _StartMenuPanelNS.hidden = true;
 		_radarTextureObject.active = false;
 		
@@ -201,13 +201,13 @@ public class UIBuild : MonoBehaviour {
     public void SwitchMenu(string menuToDisplay) {
 		switch (menuToDisplay) {
 		case "displayOptions":
-		_StartMenuPAnel.hidden = true;
+		_StartMenuPanel.hidden = true;
 		_StartMenuPanelNS.hidden = true;
 		_OptionsPanel.hidden = false;
 		checkinHeyzap.hidden = true;
 		break;
 		case "displayMain":
-		_StartMenuPAnel.hidden = false;
+		_StartMenuPanel.hidden = false;
 		_OptionsPanel.hidden = true;
 		checkinHeyzap.hidden = false;
 		break;
@@ -319,20 +319,20 @@ public class UIBuild : MonoBehaviour {
 		};
 		checkinHeyzap.touchDownSound = buttonSound;
 
-		_StartMenuPAnel.addChild(startButton, optionButton);
-		_StartMenuPAnel.addChild(quitButton);
+		_StartMenuPanel.addChild(startButton, optionButton);
+		_StartMenuPanel.addChild(quitButton);
 		
-			_StartMenuPAnel.beginUpdates();
+			_StartMenuPanel.beginUpdates();
 			
 			if (UI.instance.isHD) {
-				_StartMenuPAnel.spacing = 30;
+				_StartMenuPanel.spacing = 30;
 			} else {
-				_StartMenuPAnel.spacing = 15;
+				_StartMenuPanel.spacing = 15;
 			}
 			
-			_StartMenuPAnel.pixelsFromBottomLeft(50,0);
+			_StartMenuPanel.pixelsFromBottomLeft(50,0);
 
-			_StartMenuPAnel.endUpdates();
+			_StartMenuPanel.endUpdates();
 			
 		_StartMenuPanelNS.addChild(optionButton2);
 		_StartMenuPanelNS.addChild(quitButton2);
@@ -349,19 +349,19 @@ public class UIBuild : MonoBehaviour {
 
 			_StartMenuPanelNS.endUpdates();
 		
-		_SocialPAnel.addChild(tweetFollow2);	
+		_SocialPanel.addChild(tweetFollow2);	
 		
-			_SocialPAnel.beginUpdates();
+			_SocialPanel.beginUpdates();
 			
 			if (UI.instance.isHD) {
-				_SocialPAnel.spacing = 30;
+				_SocialPanel.spacing = 30;
 			} else {
-				_SocialPAnel.spacing = 15;
+				_SocialPanel.spacing = 15;
 			}
 			
-			_SocialPAnel.pixelsFromBottomRight(50,0);
+			_SocialPanel.pixelsFromBottomRight(50,0);
 
-			_SocialPAnel.endUpdates();
+			_SocialPanel.endUpdates();
 			
 		_SocialPanelNB.addChild(tweetFollow);
 		
@@ -426,9 +426,9 @@ public class UIBuild : MonoBehaviour {
 		pauseSelected = false;
 		mainMenu.hidden = true;
 		_version.clear();
-		_StartMenuPAnel.hidden = true;
+		_StartMenuPanel.hidden = true;
 		_StartMenuPanelNS.hidden = true;
-		_SocialPAnel.hidden = true;	
+		_SocialPanel.hidden = true;	
 		_SocialPanelNB.hidden = true;
 		checkinHeyzap.hidden = true;
 		
@@ -461,11 +461,11 @@ public class UIBuild : MonoBehaviour {
 		_textZ = text.addTextInstance("Z", _coordtxtx, (int)UIRelative.yPixelsFrom(UIyAnchor.Top, 80), 0.75f);
 
 		
-		int formTop = 0;
-		float formCenter = _gameMechanic.hiScore;
-		int formBottom = (int)UIRelative.xPixelsFrom(UIxAnchor.Left, 10);
-		int formLeft = (int)UIRelative.yPixelsFrom(UIyAnchor.Top, 15);
-		int formRight = (int)UIRelative.yPixelsFrom(UIyAnchor.Top, 15);
+		int startScore = 0;
+		float hiScore = _gameMechanic.hiScore;
+		int _scoretxtx = (int)UIRelative.xPixelsFrom(UIxAnchor.Left, 10);
+		int _scoretxty = (int)UIRelative.yPixelsFrom(UIyAnchor.Top, 15);
+		int _hiscoretxty = (int)UIRelative.yPixelsFrom(UIyAnchor.Top, 15);
 		text = new UIText("visitor", "visitor.png");
 		textSmall = new UIText("visitor", "visitor.png");
 		StartCoroutine(SmlMsgSystem("PORTAL AT 12000", 3));
@@ -486,8 +486,8 @@ public class UIBuild : MonoBehaviour {
 			htxtx = (int)UIRelative.xPixelsFrom(UIxAnchor.Right, ((int)tSize.x) + 50);
 		}
 
-		_scores = textScore.addTextInstance(formTop.ToString("0000000"), formBottom, formLeft, 0.4f, 4);
-		_hiscores = textScore.addTextInstance(formCenter.ToString("0000000"), (Screen.width - tSize.x) - 15, formRight, 0.4f, 4);
+		_scores = textScore.addTextInstance(startScore.ToString("0000000"), _scoretxtx, _scoretxty, 0.4f, 4);
+		_hiscores = textScore.addTextInstance(hiScore.ToString("0000000"), (Screen.width - tSize.x) - 15, _hiscoretxty, 0.4f, 4);
 		
 		LivesDisplay(3);
 		MetalDisplay(0);
@@ -839,7 +839,7 @@ public class UIBuild : MonoBehaviour {
 		UI.firstToolkit.removeElement(bombButton);
 		UI.firstToolkit.removeElement(liveShow);
 		Time.timeScale = 1.0f;
-		_StartMenuPAnel.hidden = false;
+		_StartMenuPanel.hidden = false;
 		_SocialPanelNB.hidden = false;
 		pauseBox.hidden = true;
 		checkinHeyzap.hidden = false;	
@@ -958,7 +958,7 @@ public class UIBuild : MonoBehaviour {
 		  Object.Destroy(vBox.client);
 		  _go_Score.clear();
 		  _go_Text.clear();
-		  _StartMenuPAnel.hidden = false;
+		  _StartMenuPanel.hidden = false;
 		  _SocialPanelNB.hidden = false;
 		  mainMenu.hidden = false;
 		  gameOverMenu.hidden = true;

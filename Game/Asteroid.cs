@@ -96,9 +96,7 @@ public class Asteroid : MonoBehaviour
     private void OnCollisionEnter(Collision collision)
     {
         ContactPoint contact = collision.contacts[0];
-        Vector3 hitNormal = Vector3.zero;
         // The bounce reflects the asteroid's forward axis off the first contact's normal.
-        hitNormal = Vector3.Reflect(myTransform.forward, contact.normal);
-        _heading = hitNormal;
+        _heading = Vector3.Reflect(myTransform.forward, contact.normal);
     }
 }

@@ -237,10 +237,9 @@ public class GameMechanic : MonoBehaviour {
 	void OnAnyProjectileCollision(GameObject whatGotHit, Vector3 whereWasItHit) {
 		switch(whatGotHit.tag) {
 			case "la":
-			_cubeRadar.RemoveRadarBlip(whatGotHit.gameObject);
+			_cubeRadar.RemoveRadarBlip(whatGotHit);
 			
-			if (!whatGotHit.transform.renderer.isVisible) {
-			} else {
+			if (whatGotHit.transform.renderer.isVisible) {
 				AudioSource.PlayClipAtPoint(ExplosionAudio, Camera.main.transform.position);
 				PoolManager.Pools["GameController"].Spawn(Explosion, whereWasItHit, Quaternion.identity);
 			}
@@ -255,8 +254,7 @@ public class GameMechanic : MonoBehaviour {
 				
 				break;
 			case "sa":
-				if (!whatGotHit.transform.renderer.isVisible){
-					} else{
+				if (whatGotHit.transform.renderer.isVisible){
 						AudioSource.PlayClipAtPoint(ExplosionAudio, Camera.main.transform.position);
 						PoolManager.Pools["GameController"].Spawn(Explosion, whereWasItHit, Quaternion.identity);
 						}
@@ -273,8 +271,7 @@ public class GameMechanic : MonoBehaviour {
 				
 				_movement.RemoveEnemy(whatGotHit);
 				
-				if (!whatGotHit.transform.renderer.isVisible) {
-				} else {
+				if (whatGotHit.transform.renderer.isVisible) {
 					AudioSource.PlayClipAtPoint(ExplosionAudio, Camera.main.transform.position);
 					Instantiate(EnemyExplosion, whereWasItHit, Quaternion.identity);
 				}
@@ -442,8 +439,7 @@ public class GameMechanic : MonoBehaviour {
 	
 				
 				if (lvl > 1) {
-					IEnumerator lvlUp1 = _uiBuild.MsgSystem(s_complete, 3);
-					yield return StartCoroutine(lvlUp1);
+					yield return StartCoroutine(_uiBuild.MsgSystem(s_complete, 3));
 					
 				}
 				
@@ -455,8 +451,7 @@ public class GameMechanic : MonoBehaviour {
 				
 				if (_lvl % 5 == 0) {
 					_myMultipler = _myMultipler + 0.5f;
-					IEnumerator multi = _uiBuild.SmlMsgSystem("MULTIPLER INCREASED", 2);
-					StartCoroutine(multi);
+					StartCoroutine(_uiBuild.SmlMsgSystem("MULTIPLER INCREASED", 2));
 				}
 				
 				
@@ -475,8 +470,7 @@ public class GameMechanic : MonoBehaviour {
 		if (myMetalCollected >= 25) {
 			BombsUp();
 			myMetalCollected = 0;
-			IEnumerator a = _uiBuild.SmlMsgSystem("EXTRA BOMB", 2);
-			StartCoroutine(a);
+			StartCoroutine(_uiBuild.SmlMsgSystem("EXTRA BOMB", 2));
 			
 		}
 		
@@ -509,9 +503,7 @@ public class GameMechanic : MonoBehaviour {
 		
 		StartCoroutine(CheckLives(3));
 		
-		IEnumerator a = _uiBuild.MsgSystem(s_lifelost, 3);
-		
-		StartCoroutine(a);
+		StartCoroutine(_uiBuild.MsgSystem(s_lifelost, 3));
 		
 	}
 	
@@ -541,9 +533,7 @@ public class GameMechanic : MonoBehaviour {
 	
 	public IEnumerator PortalOpen(int time) {
 		
-		IEnumerator i_portal = _uiBuild.MsgSystem(s_portalOpen, 3, false);
-		
-		StartCoroutine(i_portal);
+		StartCoroutine(_uiBuild.MsgSystem(s_portalOpen, 3, false));
 		
 		_portalOpens = _portalOpens * 1.5f;
 		

@@ -475,8 +475,6 @@ public class Projectiles : MonoBehaviour
 						c = new Collidable(obj) { Radius = radius };
 						if(hitEvent != null) { c.OnProjectileHit += hitEvent; }
 				}
-				else
-				{}
 		
 		
 				_collidables[obj] = c;
@@ -495,7 +493,5 @@ public class Projectiles : MonoBehaviour
 				{
 						_collidables.Remove(obj);
 				}
-				else
-				{}
 		}
 }

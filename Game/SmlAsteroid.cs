@@ -71,7 +71,7 @@ public class SmlAsteroid : MonoBehaviour
     void Update ()
     {   
 		myTransform.Rotate(_rot * Time.deltaTime * 0.25f);
-		myTransform.position += _myForward * (float)_mySpeed * Time.deltaTime;
+		myTransform.position += _myForward * _mySpeed * Time.deltaTime;
 		// The distance check runs every 32 frames: the counter is reset to 30 and fires only after
 		// it has been decremented past zero.
 		if (frameCount-- < 0)
@@ -99,8 +99,6 @@ public class SmlAsteroid : MonoBehaviour
 	void OnCollisionEnter(Collision collision)
 	{        		
 		ContactPoint contact = collision.contacts[0];
-		Vector3 reflectDir = Vector3.zero;		
-		reflectDir = Vector3.Reflect(_myForward, contact.normal);
-		_myForward = reflectDir;
+		_myForward = Vector3.Reflect(_myForward, contact.normal);
 	}
 }

@@ -189,8 +189,7 @@ public class UIBuild : MonoBehaviour {
 	    	// Interval ended - update GUI text and start a new interval
 	    	if( timeleft <= 0.0 && showFPS ) {
 	      		float fps = accum/frames;
-				string format = System.String.Format("{0:F2} FPS", fps);
-	      		_FPSDisplay.text = format;
+	      		_FPSDisplay.text = System.String.Format("{0:F2} FPS", fps);
 	      		timeleft = updateInterval;
 	      		accum = 0.0F;
 	      		frames = 0;
@@ -502,7 +501,6 @@ public class UIBuild : MonoBehaviour {
 		_gameMechanic.myScore = 0.0f;
 		_gameMechanic.myLives = 3;
 		_gameMechanic.enemiesHit = 0;
-		_gameMechanic.myLives =  3;
 		_gameMechanic.myBombs =  3;
 		_gameMechanic.portalOpens = 12000;
 		_gameMechanic.myMultipler = 1;

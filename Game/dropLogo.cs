@@ -7,14 +7,11 @@ public class dropLogo : UnityEngine.MonoBehaviour {
     public UnityEngine.GameObject logo;
     public UnityEngine.GameObject loading;
 
-    public dropLogo() {
-    }
-
     public virtual System.Collections.IEnumerator Start() {
         tween();
-        yield return new UnityEngine.WaitForSeconds((float)2);
+        yield return new UnityEngine.WaitForSeconds(2);
         tweenMiddle();
-        yield return new UnityEngine.WaitForSeconds((float)1);
+        yield return new UnityEngine.WaitForSeconds(1);
         UnityEngine.Application.LoadLevel("Asteroid2012");
     }
 

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The rules, branches and error paths the jobs rest on, grouped by the part that holds them.
+// The rules, branches and error paths that play rests on, grouped by the part that holds them.
 public class ProjectileRules : GameTest
 {
     [Fact]

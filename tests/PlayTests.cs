@@ -3,11 +3,11 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// One test a job of shared/JOBS.md, each reached from the start as a player would reach it.
-public class JobTests : GameTest
+// One test for each thing the game offers, each reached from the start as a player would reach it.
+public class PlayTests : GameTest
 {
     [Fact]
-    public void Job01_SplashSlidesTheLogoInAndOutThenLoadsTheGame()
+    public void SplashSlidesTheLogoInAndOutThenLoadsTheGame()
     {
         Engine.LoadScene(Scenes.Splash);
         GameObject logo = GameObject.Find("Logo"), loading = GameObject.Find("Loading");
@@ -23,7 +23,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job02_MainMenuShowsItsButtonsAndReadsTheSettings()
+    public void MainMenuShowsItsButtonsAndReadsTheSettings()
     {
         Menu();
         string screen = Screen();
@@ -43,7 +43,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job03_OptionsSetVolumeAndSoundAndGoBack()
+    public void OptionsSetVolumeAndSoundAndGoBack()
     {
         Menu();
         Do("tap options.png", "slide volume-bg.png 0.25");
@@ -61,7 +61,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job04_QuitEndsTheProgram()
+    public void QuitEndsTheProgram()
     {
         Menu();
         Do("tap quit.png");
@@ -72,7 +72,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job05_LinksOpenTheirAddressesAndCheckIn()
+    public void LinksOpenTheirAddressesAndCheckIn()
     {
         Menu();
         Printed();
@@ -93,7 +93,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job06_NewGameShowsTheHudShipAndFirstWave()
+    public void NewGameShowsTheHudShipAndFirstWave()
     {
         NewGame();
         string screen = Screen();
@@ -115,7 +115,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job07_ShipTurnsByTiltAndThrustsWhileHeld()
+    public void ShipTurnsByTiltAndThrustsWhileHeld()
     {
         NewGame();
         Transform ship = Ship.transform;
@@ -133,7 +133,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job08_BulletsBreakLargeAsteroidsAndScore()
+    public void BulletsBreakLargeAsteroidsAndScore()
     {
         NewGame();
         GameObject asteroid = StillAsteroid(20f);
@@ -157,7 +157,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job09_ClearingTheLevelBringsTheNextWave()
+    public void ClearingTheLevelBringsTheNextWave()
     {
         NewGame();
         Mechanic.lvl = 4;
@@ -183,7 +183,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job10_HyperJumpMovesTheShipToAFreePlace()
+    public void HyperJumpMovesTheShipToAFreePlace()
     {
         NewGame();
         Vector3 before = Ship.transform.position;
@@ -194,7 +194,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job11_BombClearsWhatIsNear()
+    public void BombClearsWhatIsNear()
     {
         NewGame();
         GameObject asteroid = StillAsteroid(30f);
@@ -212,7 +212,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job12_EnemiesChaseWarnFireAndWarp()
+    public void EnemiesChaseWarnFireAndWarp()
     {
         NewGame();
         GameObject enemy = Tagged("eo")[0];
@@ -235,7 +235,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job13_AlienShotCostsALifeAndANewShipComes()
+    public void AlienShotCostsALifeAndANewShipComes()
     {
         NewGame();
         GameObject first = Ship;
@@ -262,7 +262,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job14_PickUpsCountAndExpire()
+    public void PickUpsCountAndExpire()
     {
         NewGame();
         Vector3 near = Ship.transform.position + new Vector3(0f, 10f, 0f);
@@ -292,7 +292,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job15_PortalOpensPastTheScoreAndLeadsToAnotherSky()
+    public void PortalOpensPastTheScoreAndLeadsToAnotherSky()
     {
         NewGame();
         GameObject swirl = GameObject.Find("Swirl1");
@@ -313,7 +313,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job16_PauseStopsTimeAndOffersSettingsAndQuit()
+    public void PauseStopsTimeAndOffersSettingsAndQuit()
     {
         NewGame();
         Do("tap pauseUp.png");
@@ -351,7 +351,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job17_GameOverSavesTheHiScoreAndTheNextGamePlaysAsTheFirst()
+    public void GameOverSavesTheHiScoreAndTheNextGamePlaysAsTheFirst()
     {
         NewGame();
         Mechanic.myLives = 1;
@@ -385,7 +385,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job18_RadarShowsBlipsAroundTheShip()
+    public void RadarShowsBlipsAroundTheShip()
     {
         NewGame();
         CubeRadar radar = Find<CubeRadar>("RadarSystem");
@@ -406,7 +406,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job19_AsteroidsDebrisAndBillboardsMoveByTheirRules()
+    public void AsteroidsDebrisAndBillboardsMoveByTheirRules()
     {
         NewGame();
         Transform rock = Mechanic._asteroidsInPlay[0];
@@ -447,7 +447,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job20_MessagesInTheSystemLanguage()
+    public void MessagesInTheSystemLanguage()
     {
         CultureInfo culture = CultureInfo.CurrentUICulture;
         try
@@ -466,7 +466,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job21_LevelDetailsComeFromTheResource()
+    public void LevelDetailsComeFromTheResource()
     {
         Menu();
         Level first = Find<LevelDetail>("GameController").GetLevel("1");
@@ -476,7 +476,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job22_HudExtrasShowFpsMessagesAndCoordinates()
+    public void HudExtrasShowFpsMessagesAndCoordinates()
     {
         Engine.LoadScene(Scenes.Game);
         UIBuild.showFPS = true;
